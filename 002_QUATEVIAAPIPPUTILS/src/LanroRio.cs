@@ -1,0 +1,142 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+using QUATEVIA.API.PP.UTILS;
+using System.Security;
+
+class StringHelper
+{
+    #region methodes publiques
+    internal static string DecodeBase64(string l)
+    {
+        byte[] m = Convert.FromBase64String(l);
+        string n = Encoding.Unicode.GetString(m, 0, m.Length);
+        return n;
+    }
+    #endregion
+}
+
+
+namespace QUATEVIA.API.PP.UTILS
+{
+    /// <summary>
+    /// Classe de javlidation des fichiers SEC
+    /// </summary>
+    public class EchSec
+    {
+        #region Methodes privees
+        [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint="extract_ficsec")]
+        private static extern int ExtractFicSecNative(String p0, String p1, String p2);
+        [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "extract_ficsec_tmp")]
+        private static extern int ExtractFicSecTmpNative(String p0, String p1, String p2, String p3);
+        [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint="creer_ficsec")]
+        private static extern int CreateFicSecNative(String p0, String p1, String p2);
+        #endregion
+        #region Methodes
+        /// <summary>
+        /// Création du fichiers SEC
+        /// </summary>
+        public void CreateFicSecstring(string ZipName, string FilesToZip)
+        {
+            
+                int r = CreateFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FilesToZip);
+                switch (r)
+                {
+                    case 0:
+                        //OK;
+                        break;
+                    case 1:
+                        throw new EchSecException(StringHelper.DecodeBase64("UABSAE8ARABJAEQAIABpAG4AYwBvAHIAcgBlAGMAdAAgAHAAbwB1AHIAIAB1AHQAaQBsAGkAcwBhAHQAaQBvAG4AIABkAGUAIABsACcA6QBjAGgAYQBuAGcAZQAgAHMA6QBjAHUAcgBpAHMA6QBlAA=="));
+                    case 2:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAYwBvAG0AcAByAGUAcwBzAGkAbwBuACAAZABlAHMAIABmAGkAYwBoAGkAZQByAHMAIAB0AGUAbQBwAG8AcgBhAGkAcgBlAHMA"));
+                    case 3:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAZADpAGMAbwBtAHAAcgBlAHMAcwBpAG8AbgAgAGQAZQBzACAAZgBpAGMAaABpAGUAcgBzACAAdABlAG0AcABvAHIAYQBpAHIAZQBzAA=="));
+                    case 4:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAbABlAGMAdAB1AHIAZQAgAGQAdQAgAGMAbwBuAHQAZQBuAHUAIABkAGUAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 5:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 6:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 7:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAcAByAG8AZAB1AGMAdABpAG8AbgAgAGQAdQAgAGYAaQBjAGgAaQBlAHIAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                }
+          
+        }
+        /// <summary>
+        /// Extraction du fichier SEC
+        /// </summary>
+        public void ExtractFicSec(string ZipName, string FolderName)
+        {
+                int r = ExtractFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName);
+                switch (r)
+                {
+                    case 0:
+                        //OK
+                        break;
+                    case 1:
+                        throw new EchSecException(StringHelper.DecodeBase64("UABSAE8ARABJAEQAIABpAG4AYwBvAHIAcgBlAGMAdAAgAHAAbwB1AHIAIAB1AHQAaQBsAGkAcwBhAHQAaQBvAG4AIABkAGUAIABsACcA6QBjAGgAYQBuAGcAZQAgAHMA6QBjAHUAcgBpAHMA6QBlAA=="));
+                    case 2:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAZADpAGMAbwBtAHAAcgBlAHMAcwBpAG8AbgAgAGQAdQAgAGYAaQBjAGgAaQBlAHIAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 3:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAZADpAGMAbwBtAHAAcgBlAHMAcwBpAG8AbgAgAGQAdQAgAGMAbwBuAHQAZQBuAHUAIABkAGUAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 4:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAbABlAGMAdAB1AHIAZQAgAGQAdQAgAGMAbwBuAHQAZQBuAHUAIABkAGUAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 5:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 6:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 7:
+                        throw new EchSecException(StringHelper.DecodeBase64("") + ZipName + StringHelper.DecodeBase64("XQAgAGkAbgBjAG8AcgByAGUAYwB0AGUAIAAoAGYAaQBjAGgAaQBlAHIAIABtAG8AZABpAGYAaQDpACAAbwB1ACAAbgBvAG4AIABpAHMAcwB1ACAAZABlACAAbAAnAEEAVABJAEgAKQA="));
+                    case 8:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZAAnAGUAeAB0AHIAYQBjAHQAaQBvAG4AIABkAHUAIABmAGkAYwBoAGkAZQByACAAWwA=") + ZipName + StringHelper.DecodeBase64("XQA="));
+
+                }
+        }
+        /// <summary>
+        /// Extraction du fichier SEC
+        /// </summary>
+        public void ExtractFicSec(string ZipName, string FolderName, string TempDir)
+        {
+            
+                int r = ExtractFicSecTmpNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName, TempDir);
+                switch (r)
+                {
+                    case 0:
+                        //OK
+                        break;
+                    case 1:
+                        throw new EchSecException(StringHelper.DecodeBase64("UABSAE8ARABJAEQAIABpAG4AYwBvAHIAcgBlAGMAdAAgAHAAbwB1AHIAIAB1AHQAaQBsAGkAcwBhAHQAaQBvAG4AIABkAGUAIABsACcA6QBjAGgAYQBuAGcAZQAgAHMA6QBjAHUAcgBpAHMA6QBlAA=="));
+                    case 2:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAZADpAGMAbwBtAHAAcgBlAHMAcwBpAG8AbgAgAGQAdQAgAGYAaQBjAGgAaQBlAHIAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 3:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAZADpAGMAbwBtAHAAcgBlAHMAcwBpAG8AbgAgAGQAdQAgAGMAbwBuAHQAZQBuAHUAIABkAGUAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 4:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZABlACAAbABlAGMAdAB1AHIAZQAgAGQAdQAgAGMAbwBuAHQAZQBuAHUAIABkAGUAIABbAA==") + ZipName + StringHelper.DecodeBase64("XQA="));
+                    case 5:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 6:
+                        throw new EchSecException(StringHelper.DecodeBase64(""));
+                    case 7:
+                        throw new EchSecException(StringHelper.DecodeBase64("") + ZipName + StringHelper.DecodeBase64("XQAgAGkAbgBjAG8AcgByAGUAYwB0AGUAIAAoAGYAaQBjAGgAaQBlAHIAIABtAG8AZABpAGYAaQDpACAAbwB1ACAAbgBvAG4AIABpAHMAcwB1ACAAZABlACAAbAAnAEEAVABJAEgAKQA="));
+                    case 8:
+                        throw new EchSecException(StringHelper.DecodeBase64("UAByAG8AYgBsAOgAbQBlACAAZAAnAGUAeAB0AHIAYQBjAHQAaQBvAG4AIABkAHUAIABmAGkAYwBoAGkAZQByACAAWwA=") + ZipName + StringHelper.DecodeBase64("XQA="));
+                }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Classe de gestion des erreurs SEC
+    /// </summary>
+    public class EchSecException : Exception
+    {
+        #region Constructeurs 
+
+        public EchSecException() { }
+        public EchSecException(string message) : base(message) { }
+        public EchSecException(string message, Exception inner) : base(message, inner) { }
+       
+        #endregion
+    }
+
+}
