@@ -27,9 +27,11 @@ namespace Tests
 
 		private static string Log()
 		{
-			string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/QuateviaExampleLog/quatevia.log";
-			using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-				return reader.ReadToEnd();
+			string log = "";
+			foreach (string path in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/QuateviaExampleLog"))
+				using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+					log += reader.ReadToEnd();
+			return log;
 		}
 
 		[Fact]

@@ -53,6 +53,7 @@ namespace Quatevia.Common.Log
 					str = TextCodec.DecodeBase64Unicode("");
 				}
 				rollingFileAppender.File = text + str;
+				rollingFileAppender.ActivateOptions();
 			}
 		}
 
