@@ -15,7 +15,7 @@ namespace Example
 		{
 			try
 			{
-				CalnoNor zip = new CalnoNor();
+				ZipManager zip = new ZipManager();
 				switch (args[0])
 				{
 					case "log":

@@ -1,6 +1,6 @@
 /*
  * Stand-in for ComponentAce ZipForge, a commercial library that no registry serves here. It holds
- * only the members CalnoNor calls and does the work through System.IO.Compression. It writes one
+ * only the members ZipManager calls and does the work through System.IO.Compression. It writes one
  * volume: CompressionLevel, Zip64Mode, SpanningMode and SpanningOptions are taken as set.
  */
 using System;

@@ -63,20 +63,20 @@ namespace Tests
 		[Fact]
 		public void ZipFolderThenUnzipIntoMissingFolder()
 		{
-			new CalnoNor { FolderToZip = P("a"), ZipFileName = P("f.zip") }.ZipFolder();
-			new CalnoNor { ZipFileName = P("f.zip"), OutputFolder = P("out/deep") }.Unzip();
+			new ZipManager { FolderToZip = P("a"), ZipFileName = P("f.zip") }.ZipFolder();
+			new ZipManager { ZipFileName = P("f.zip"), OutputFolder = P("out/deep") }.Unzip();
 			Assert.Equal("first", File.ReadAllText(P("out/deep/x.txt")));
 		}
 
 		[Fact]
 		public void ZipQueuedFilesFromTwoFoldersSideBySide()
 		{
-			CalnoNor zip = new CalnoNor { ZipFileName = P("z.zip") };
+			ZipManager zip = new ZipManager { ZipFileName = P("z.zip") };
 			zip.AddFileToZip(P("a/x.txt"));
 			zip.AddFileToZip(P("b/y.txt"));
 			zip.Zip();
 			zip.EmptyLOF();
-			new CalnoNor { ZipFileName = P("z.zip"), OutputFolder = P("out") }.Unzip();
+			new ZipManager { ZipFileName = P("z.zip"), OutputFolder = P("out") }.Unzip();
 			string[] names = Array.ConvertAll(Directory.GetFiles(P("out")), Path.GetFileName);
 			Array.Sort(names);
 			Assert.Equal(new[] { "x.txt", "y.txt" }, names);
@@ -86,10 +86,10 @@ namespace Tests
 		[Fact]
 		public void ZipRejectsMissingNameFolderAndFiles()
 		{
-			Assert.Throws<Exception>(() => new CalnoNor { FolderToZip = P("a") }.ZipFolder());
-			Assert.Throws<Exception>(() => new CalnoNor().Zip());
-			Assert.Throws<Exception>(() => new CalnoNor { ZipFileName = P("f.zip"), FolderToZip = P("none") }.ZipFolder());
-			CalnoNor zip = new CalnoNor { ZipFileName = P("z.zip") };
+			Assert.Throws<Exception>(() => new ZipManager { FolderToZip = P("a") }.ZipFolder());
+			Assert.Throws<Exception>(() => new ZipManager().Zip());
+			Assert.Throws<Exception>(() => new ZipManager { ZipFileName = P("f.zip"), FolderToZip = P("none") }.ZipFolder());
+			ZipManager zip = new ZipManager { ZipFileName = P("z.zip") };
 			Assert.Throws<FileNotFoundException>(() => zip.AddFileToZip(P("none.txt")));
 			zip.AddFileToZip(P("a/x.txt"));
 			File.Delete(P("a/x.txt"));

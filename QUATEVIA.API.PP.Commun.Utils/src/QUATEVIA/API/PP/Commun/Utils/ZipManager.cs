@@ -17,7 +17,7 @@ namespace QUATEVIA.API.PP.Commun.Utils
 	/// <summary>
 	/// Class de gestion du ZIP
 	/// </summary>
-	public class CalnoNor
+	public class ZipManager
 	{
 
 		#region VARIABLES GLOBALS
@@ -41,7 +41,7 @@ namespace QUATEVIA.API.PP.Commun.Utils
 		/// <summary>
 		/// Constructeur
 		/// </summary>
-		public CalnoNor()
+		public ZipManager()
 		{
 			// Properties start as empty strings because the packing methods compare ZipFileName
 			// with string.Empty.
