@@ -55,7 +55,7 @@ namespace Example
 						Console.WriteLine("Unzipped " + args[1] + " into " + args[2]);
 						break;
 					case "sec-create":
-						new EchSec().CreateFicSecstring(args[1], args[2]);
+						new EchSec().CreateFicSec(args[1], args[2]);
 						Console.WriteLine("Created SEC file " + args[1]);
 						break;
 					case "sec-extract":

@@ -100,7 +100,7 @@ namespace Tests
 		public void SecCreateThenExtractWithBothOverloads()
 		{
 			EchSec sec = new EchSec();
-			sec.CreateFicSecstring(P("s.sec"), P("a/x.txt") + ";" + P("b/y.txt"));
+			sec.CreateFicSec(P("s.sec"), P("a/x.txt") + ";" + P("b/y.txt"));
 			sec.ExtractFicSec(P("s.sec"), P("out"));
 			sec.ExtractFicSec(P("s.sec"), P("out2"), P("tmp"));
 			Assert.Equal("first", File.ReadAllText(P("out/x.txt")));
@@ -112,7 +112,7 @@ namespace Tests
 		public void SecExtractRejectsChangedAndMissingFiles()
 		{
 			EchSec sec = new EchSec();
-			sec.CreateFicSecstring(P("s.sec"), P("a/x.txt"));
+			sec.CreateFicSec(P("s.sec"), P("a/x.txt"));
 			byte[] bytes = File.ReadAllBytes(P("s.sec"));
 			bytes[bytes.Length - 6] ^= 1;
 			File.WriteAllBytes(P("s.sec"), bytes);

@@ -20,27 +20,27 @@ class StringHelper
 namespace QUATEVIA.API.PP.UTILS
 {
     /// <summary>
-    /// Classe de javlidation des fichiers SEC
+    /// Classe de validation des fichiers SEC
     /// </summary>
     public class EchSec
     {
         #region Methodes privees
         [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint="extract_ficsec")]
-        private static extern int ExtractFicSecNative(String p0, String p1, String p2);
+        private static extern int ExtractFicSecNative(String key, String zipName, String folderName);
         [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "extract_ficsec_tmp")]
-        private static extern int ExtractFicSecTmpNative(String p0, String p1, String p2, String p3);
+        private static extern int ExtractFicSecTmpNative(String key, String zipName, String folderName, String tempDir);
         [DllImport("atihzip.dll", CallingConvention = CallingConvention.StdCall, EntryPoint="creer_ficsec")]
-        private static extern int CreateFicSecNative(String p0, String p1, String p2);
+        private static extern int CreateFicSecNative(String key, String zipName, String filesToZip);
         #endregion
         #region Methodes
         /// <summary>
         /// Création du fichiers SEC
         /// </summary>
-        public void CreateFicSecstring(string ZipName, string FilesToZip)
+        public void CreateFicSec(string ZipName, string FilesToZip)
         {
             
-                int r = CreateFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FilesToZip);
-                switch (r)
+                int result = CreateFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FilesToZip);
+                switch (result)
                 {
                     case 0:
                         //OK;
@@ -67,8 +67,8 @@ namespace QUATEVIA.API.PP.UTILS
         /// </summary>
         public void ExtractFicSec(string ZipName, string FolderName)
         {
-                int r = ExtractFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName);
-                switch (r)
+                int result = ExtractFicSecNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName);
+                switch (result)
                 {
                     case 0:
                         //OK
@@ -98,8 +98,8 @@ namespace QUATEVIA.API.PP.UTILS
         public void ExtractFicSec(string ZipName, string FolderName, string TempDir)
         {
             
-                int r = ExtractFicSecTmpNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName, TempDir);
-                switch (r)
+                int result = ExtractFicSecTmpNative(StringHelper.DecodeBase64("NABDAEMAMQBBADgAOABDAC0AMgAwADcAQQAtADQANQAzADgALQA4ADcARQBEAC0ANQA0ADQANgBFADUAMwA5ADMANwAzADMA"), ZipName, FolderName, TempDir);
+                switch (result)
                 {
                     case 0:
                         //OK
