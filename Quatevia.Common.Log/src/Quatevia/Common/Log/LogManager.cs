@@ -16,43 +16,35 @@ namespace Quatevia.Common.Log
 			traceLog = log4net.LogManager.GetLogger(TextCodec.DecodeBase64Unicode(""));
 			fatalLog = log4net.LogManager.GetLogger(TextCodec.DecodeBase64Unicode("ZQByAHIAbwByAEwAbwBnAGcAZQByAA=="));
 			queryLog = log4net.LogManager.GetLogger(TextCodec.DecodeBase64Unicode("cQB1AGUAcgB5AEwAbwBnAGcAZQByAA=="));
-			string text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + System.Configuration.ConfigurationSettings.AppSettings[TextCodec.DecodeBase64Unicode("")];
-			if (!Directory.Exists(text))
+			string logFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + System.Configuration.ConfigurationSettings.AppSettings[TextCodec.DecodeBase64Unicode("")];
+			if (!Directory.Exists(logFolder))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(logFolder);
 			}
 			else
 			{
-				string[] files = Directory.GetFiles(text);
-				string[] array = files;
-				foreach (string path in array)
+				foreach (string path in Directory.GetFiles(logFolder))
 				{
 					File.Delete(path);
 				}
 			}
 			log4net.Config.XmlConfigurator.Configure();
-			log4net.Appender.IAppender[] appenders = traceLog.Logger.Repository.GetAppenders();
-			log4net.Appender.IAppender[] array2 = appenders;
-			log4net.Appender.RollingFileAppender rollingFileAppender = default(log4net.Appender.RollingFileAppender);
-			int num = 0;
-			string str = default(string);
-			for (; num < array2.Length; num++)
+			foreach (log4net.Appender.RollingFileAppender rollingFileAppender in traceLog.Logger.Repository.GetAppenders())
 			{
-				rollingFileAppender = (log4net.Appender.RollingFileAppender)array2[num];
-				str = "";
+				string fileName = "";
 				if (rollingFileAppender.Name == TextCodec.DecodeBase64Unicode("dAByAGEAYwBlAEEAcABwAGUAbgBkAGUAcgA="))
 				{
-					str = TextCodec.DecodeBase64Unicode("");
+					fileName = TextCodec.DecodeBase64Unicode("");
 				}
 				else if (rollingFileAppender.Name == TextCodec.DecodeBase64Unicode("ZQByAHIAbwByAEEAcABwAGUAbgBkAGUAcgA="))
 				{
-					str = TextCodec.DecodeBase64Unicode("");
+					fileName = TextCodec.DecodeBase64Unicode("");
 				}
 				else if (rollingFileAppender.Name == TextCodec.DecodeBase64Unicode("cQB1AGUAcgB5AEEAcABwAGUAbgBkAGUAcgA="))
 				{
-					str = TextCodec.DecodeBase64Unicode("");
+					fileName = TextCodec.DecodeBase64Unicode("");
 				}
-				rollingFileAppender.File = text + str;
+				rollingFileAppender.File = logFolder + fileName;
 				rollingFileAppender.ActivateOptions();
 			}
 		}
