@@ -2,10 +2,9 @@ using System;
 
 internal class TextCodec
 {
-	internal static string DecodeBase64Unicode(string l)
+	internal static string DecodeBase64Unicode(string encoded)
 	{
-		byte[] bytes = Convert.FromBase64String(l);
-		string @string = System.Text.Encoding.Unicode.GetString(bytes, 0, bytes.Length);
-		return @string;
+		byte[] bytes = Convert.FromBase64String(encoded);
+		return System.Text.Encoding.Unicode.GetString(bytes, 0, bytes.Length);
 	}
 }

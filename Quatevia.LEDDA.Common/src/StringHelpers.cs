@@ -9,7 +9,6 @@ internal class StringHelpers
     // Throws FormatException if the input is not valid Base64.
     byte[] bytes = Convert.FromBase64String(encoded);
     // Reads the bytes as UTF-16 little-endian, two bytes per character.
-    string str = Encoding.Unicode.GetString(bytes, 0, bytes.Length);
-    return str;
+    return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
   }
 }

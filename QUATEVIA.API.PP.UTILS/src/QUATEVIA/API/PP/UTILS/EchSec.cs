@@ -7,11 +7,10 @@ using System.Security;
 class StringHelper
 {
     #region methodes publiques
-    internal static string DecodeBase64(string l)
+    internal static string DecodeBase64(string encoded)
     {
-        byte[] m = Convert.FromBase64String(l);
-        string n = Encoding.Unicode.GetString(m, 0, m.Length);
-        return n;
+        byte[] bytes = Convert.FromBase64String(encoded);
+        return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
     }
     #endregion
 }
